@@ -29,6 +29,9 @@ public partial class Checkpoint_Resetter : MonoBehaviour
 
     [HideInInspector]
     public GameObject tempRaceObj;
+    [HideInInspector]
+    public Vector3 tempPos, tempRot;
+    Vector3 lastPosition, lastEulers;
     public In_Air_Controls theIAC;
 
     public byte raceType; //0->Free Roam      1->Parkour          2->Checkpoint      3->Drift
@@ -61,6 +64,7 @@ public partial class Checkpoint_Resetter : MonoBehaviour
 
     Text raceTimerTxt;
     public LayerMask collideLayers;
+    public Vector3 groundCheckPos, groundCheckScale;
     public bool colliding;
 
     float initFDT;
@@ -459,6 +463,36 @@ public partial class Checkpoint_Resetter : MonoBehaviour
         checkpointsCollected++;
         theSM.cpSound.Play();
     }
+    private void OnTriggerEnter(Collider col)
+    {
+        if (!playerInRace)
+        {
+            return;
+        }
+        if (raceType == 2 || raceType == 3)
+        {
+            if (col.transform == checkpointToCollect)
+            {
+                if (checkpointsCollected < allCPs.Length - 1)
+                {
+                    CheckpointRace_CollectCheckpoint();
+                }
+                else
+                {
+                    GiveRaceCompletePrompt_Checkpoint();
+                }
+            }
+        }
+        else if (!AreWeOnLastCheckpoint() && col.transform == allCPs[checkpointsCollected])
+        {
+            Parkour_CollectCheckpoint();
+            if (AreWeOnLastCheckpoint())
+            {
+                GiveRaceCompletePrompt_Parkour();
+            }
+        }
+    }
+
     public void CheckpointRace_RaceEnd()
     {
         allCPs = new Transform[0];

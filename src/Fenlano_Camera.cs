@@ -83,6 +83,10 @@ public partial class Fenlano_Camera : MonoBehaviour
 	[Header("For Driver Camera")]
 	public Transform driverCam;
 
+	public Vector3 camPosOffset;
+
+	private Vector3 initPos;
+
 	private float camOffsetOnTurns;
 
 	public bool camTilted;

@@ -13,4 +13,6 @@ public class Fenlano_Camera_Config : MonoBehaviour
 	public Transform internalCamPoint;
 
 	public Transform canvas3DPoint;
+
+	public Vector3 camPosOffset;
 }

@@ -29,6 +29,8 @@ public partial class Fenlano_Garage_Manager : MonoBehaviour {
     public Transform theCamera;
     public Transform cameraPanner;
     private Fenlano_Garage_Cam theMGC;
+    private Vector3 startPosCam, startRotCam, startPannerRot;
+    private Vector3[] initialPositions;
 
     [Header("Start Screen")]
     public GameObject brokenGarage;

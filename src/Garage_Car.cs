@@ -79,7 +79,10 @@ public class Garage_Car : MonoBehaviour
     {
         //Just to make sure car is at standstill, handbrake is always ON in Garage!
         theRCCV3.handbrakeInput = 1;
+    }
 
+    private void Update()
+    {
         //Just For Emergency Use
         //To clear color applied to body and windows
         if (Input.GetKey(KeyCode.LeftShift) && Input.GetKeyDown(KeyCode.Alpha3))

@@ -9,6 +9,13 @@ public class GetRewards : MonoBehaviour {
 	public RewardClass[] allRewards;
 	public string rewardDataFileName="data.json";
 	public int totalLevels = 25;
+
+	void Awake(){
+		if (!DoesDataExists ())
+			CreateData ();
+		GetData ();
+	}
+
 	public void GetData(){
 
 		string filePath = Path.Combine (Application.streamingAssetsPath, rewardDataFileName);
@@ -68,7 +75,7 @@ public class GetRewards : MonoBehaviour {
 	}
 
 	public void ClearData(){
-		
+		allRewards = new RewardClass[0];
 	}
 }
 

@@ -33,7 +33,6 @@ public class MagMesh_Finder : MonoBehaviour
             theLR.SetPosition(0, this.transform.position);
             if (!updatedOnce)
             {
-                route = new List<Transform>();
                 if (route.Count > 0)
                 {
                     theLR.positionCount = route.Count + 2;

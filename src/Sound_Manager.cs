@@ -41,7 +41,7 @@ public class Sound_Manager : MonoBehaviour {
 		if (InterLevelInfo.instance == null) {
 			currentBGSound = nonEventSound;
 		}
-		else if(InterLevelInfo.instance.gameMode==InterLevelInfo.levelGameMode.freeRoam)
+		else if(InterLevelInfo.instance.gameMode==InterLevelInfo.gameModes.freeRoam)
 			currentBGSound=nonEventSound;
 		else if(eventSound!=null)
 			currentBGSound=eventSound;

@@ -6,6 +6,7 @@ public partial class TiltWindow : MonoBehaviour
     Transform mTrans;
     public Vector2 range = new Vector2(5f, 3f);
     Vector2 mRot = Vector2.zero;
+    Quaternion mStart;
 
     void Start()
     {

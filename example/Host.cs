@@ -1,0 +1,138 @@
+// The host: plays Unity's part for the game. It registers the two scenes as the build's scene list,
+// names the layers, loads scene 0, and plays the player's commands, one a line.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class Host
+{
+    public const int MagMeshLayer = 8, ObstacleLayer = 9;
+
+    /// <summary>Sets up the engine and opens the garage.</summary>
+    public Host()
+    {
+        Engine.Reset();
+        LayerMask.SetLayerName(MagMeshLayer, "MagMeshLayer");
+        LayerMask.SetLayerName(ObstacleLayer, "Obstacles");
+        Engine.RegisterScene(0, GarageScene.Build);
+        Engine.RegisterScene(1, WorldScene.Build);
+        Engine.LoadScene(0);
+        Engine.Step();
+    }
+
+    public bool Quit => Engine.quitRequested;
+
+    /// <summary>Runs one command; false when it was not understood.</summary>
+    public bool Run(string line)
+    {
+        string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0 || w[0].StartsWith("#")) return true;
+        try
+        {
+            switch (w[0])
+            {
+                case "call": Call(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null); Engine.Step(); return true;
+                case "set": Set(w[1], w[2], string.Join(" ", w.Skip(3))); Engine.Step(); return true;
+                case "key":
+                    KeyCode[] keys = w[1].Split('+').Select(k => Enum.Parse<KeyCode>(k, true)).ToArray();
+                    foreach (KeyCode k in keys) Input.Press(k);
+                    Engine.Step();
+                    foreach (KeyCode k in keys) Input.Release(k);
+                    return true;
+                case "hold":
+                    KeyCode key = Enum.Parse<KeyCode>(w[1], true);
+                    Input.Press(key);
+                    Engine.Run(Number(w[2]));
+                    Input.Release(key);
+                    return true;
+                case "mouse": Input.mousePosition = new Vector3(Number(w[1]), Number(w[2]), 0); Engine.Step(); return true;
+                case "wait": Engine.Run(Number(w[1])); return true;
+                case "screen": Console.Write(Screen()); return true;
+                case "quit": Engine.quitRequested = true; return true;
+            }
+        }
+        catch (Exception e) when (!(e is TargetInvocationException))
+        {
+            Console.WriteLine("Can't run '" + line + "': " + e.Message);
+            return false;
+        }
+        Console.WriteLine("Unknown command: " + line);
+        return false;
+    }
+
+    static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    /// <summary>The first game object of that name, active or not.</summary>
+    public static GameObject Find(string name) => Engine.AllObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy)
+        ?? Engine.AllObjects.FirstOrDefault(g => g.name == name);
+
+    /// <summary>The active component of that type, as a button press reaches it.</summary>
+    public static T Get<T>() where T : Component => (T)Active(typeof(T));
+
+    static Component Active(Type t) => Engine.AllObjects.Where(g => g.activeInHierarchy)
+        .Select(g => g.GetComponent(t)).FirstOrDefault(c => c != null && (!(c is Behaviour b) || b.enabled))
+        ?? throw new ArgumentException("no active " + t.Name);
+
+    static Type GameType(string name) => typeof(Fenlano_Garage_Manager).Assembly.GetTypes()
+        .FirstOrDefault(t => t.FullName == name || t.Name == name) ?? throw new ArgumentException("no type " + name);
+
+    static void Call(string target, string arg)
+    {
+        int dot = target.LastIndexOf('.');
+        Type t = GameType(target.Substring(0, dot));
+        string method = target.Substring(dot + 1);
+        Component c = Active(t);
+        foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.Name == method))
+        {
+            ParameterInfo[] ps = m.GetParameters();
+            if (ps.Length == 1 && ps[0].ParameterType == typeof(PointerEventData))
+            {
+                m.Invoke(c, new object[] { new PointerEventData { position = Input.mousePosition } });
+                return;
+            }
+            if ((arg == null) != (ps.Length == 0) || ps.Length > 1) continue;
+            if (ps.Length == 0) { m.Invoke(c, null); return; }
+            if (TryParse(arg, ps[0].ParameterType, out object value)) { m.Invoke(c, new[] { value }); return; }
+        }
+        throw new ArgumentException("no method " + target + (arg == null ? "" : " taking " + arg));
+    }
+
+    static void Set(string objectName, string member, string value)
+    {
+        GameObject g = Find(objectName) ?? throw new ArgumentException("no object " + objectName);
+        int dot = member.LastIndexOf('.');
+        Type t = GameType(member.Substring(0, dot));
+        Component c = g.GetComponent(t) ?? throw new ArgumentException(objectName + " has no " + t.Name);
+        string name = member.Substring(dot + 1);
+        PropertyInfo p = t.GetProperty(name);
+        FieldInfo f = t.GetField(name);
+        Type type = p?.PropertyType ?? f?.FieldType ?? throw new ArgumentException("no member " + member);
+        if (!TryParse(value, type, out object v)) throw new ArgumentException("can't read " + value);
+        if (p != null) p.SetValue(c, v); else f.SetValue(c, v);
+    }
+
+    static bool TryParse(string s, Type t, out object value)
+    {
+        value = null;
+        if (t == typeof(string)) value = s;
+        else if (t == typeof(int) && int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) value = i;
+        else if (t == typeof(float) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) value = f;
+        else if (t == typeof(bool) && bool.TryParse(s, out bool b)) value = b;
+        else if (t == typeof(Color) && ColorUtility.TryParseHtmlString(s, out Color c)) value = c;
+        return value != null;
+    }
+
+    /// <summary>What the player sees: each open screen, then each shown text.</summary>
+    public static string Screen()
+    {
+        var shown = Engine.AllObjects.Where(g => g.activeInHierarchy).ToList();
+        string screens = string.Join(", ", shown.Where(g => g.tag == "Screen").Select(g => g.name));
+        string texts = string.Concat(shown.Select(g => g.GetComponent<Text>())
+            .Where(t => t != null && t.enabled && t.text != "").Select(t => "  " + t.name + ": " + t.text.Replace("\n", " ") + "\n"));
+        return "[screens] " + screens + "\n" + texts;
+    }
+}
