@@ -10,8 +10,9 @@ using static SceneKit;
 
 public static class WorldScene
 {
-    /// <summary>Where start position i stands: the races run from there along +z.</summary>
-    public static Vector3 StartPosition(int i) => new Vector3((i - 20) * 150f, 0, 100f);
+    /// <summary>Where start position i stands: levels in a far row, the free-roam races just ahead of
+    /// the car's spawn point (0, 0, -100). Each race runs from its start along +z.</summary>
+    public static Vector3 StartPosition(int i) => i < 35 ? new Vector3((i - 17) * 150f, 0, 400f) : new Vector3((i - 35) * 40f, 0, -85f);
 
     public static void Build()
     {
@@ -36,6 +37,7 @@ public static class WorldScene
         Sound("Click", sm.allUISound);
         sm.cpSound = Sound("Checkpoint Sound", sm.transform);
         sm.gameSounds = new Sound_Manager.inGameSounds { theCS = cs };
+        sm.dullOnStart = false;
         ui.theSM = sm;
 
         // HUD, prompts and screens
@@ -180,7 +182,7 @@ public static class WorldScene
         ui.thePSC.postProcessing = photo.AddComponent<VignetteAndChromaticAberration>();
 
         // Route nodes, baked as the editor button would
-        MagMesh mm = Obj("MagMesh", null, 0, 1, -200).AddComponent<MagMesh>();
+        MagMesh mm = Obj("MagMesh", null, 0, 1, -130).AddComponent<MagMesh>();
         for (int i = 0; i < 9; i++) Obj("Node " + i, mm.transform, (i % 3) * 40f, 0, (i / 3) * 40f);
         mm.rayCollisionLayers = 1 << Host.MagMeshLayer;
         mm.gg = new Texture("Good Node");
@@ -196,18 +198,18 @@ public static class WorldScene
         wom.allStartPositions = Enumerable.Range(0, 40).Select(i => BuildStart(i)).ToArray();
 
         // Things around free roam: a speed trap, a ramp to jump from, a wall, signs
-        GameObject trap = Obj("Speed Trap", null, 0, 1, -60);
+        GameObject trap = Obj("Speed Trap", null, 0, 1, 150);
         trap.transform.eulerAngles = new Vector3(0, 180, 0);
         BoxCollider trapBox = trap.AddComponent<BoxCollider>();
         trapBox.isTrigger = true;
         trapBox.size = new Vector3(20, 4, 2);
         trap.AddComponent<AudioSource>();
         trap.AddComponent<speedTrap>().winningSpeed = 120;
-        for (int s = 0; s < 10; s++)
+        for (int s = 0; s < 24; s++)
         {
-            GameObject step = Obj("Ramp Step " + (s + 1), null, 60, 0.125f + 0.125f * s, -60 + 2 * s);
+            GameObject step = Obj("Ramp Step " + (s + 1), null, 60, 0.0625f * (s + 1), -59.5f + s);
             step.layer = Host.ObstacleLayer;
-            step.transform.localScale = new Vector3(8, 0.25f + 0.25f * s, 2);
+            step.transform.localScale = new Vector3(8, 0.125f * (s + 1), 1);
             step.AddComponent<BoxCollider>();
         }
         GameObject wall = Obj("Wall", null, -60, 2, -40);
@@ -288,7 +290,7 @@ public static class WorldScene
         MagMesh_Finder finder = Obj("Route Finder", car.transform, 0, 1, 0).AddComponent<MagMesh_Finder>();
         finder.theMM = mm;
         finder.theLR = finder.gameObject.AddComponent<LineRenderer>();
-        finder.route = new List<Transform> { mm.transform.GetChild(0), mm.transform.GetChild(3), mm.transform.GetChild(4) };
+        finder.route = new List<Transform> { mm.transform.GetChild(3), mm.transform.GetChild(4) };
         finder.point = mm.transform.GetChild(5);
         return rcc;
     }

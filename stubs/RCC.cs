@@ -94,6 +94,8 @@ public class RCC_CarControllerV3 : MonoBehaviour
         if (boostInput > 1f) NoS = Mathf.Max(0, NoS - 20f * dt);
         else NoS = Mathf.Min(maxNOS, NoS + 2f * dt);
 
+        // speed follows the body: a reset, a crash or a kinematic moment stops the car
+        if (rb != null) speed = rb.isKinematic ? 0 : Vector3.Dot(rb.velocity, transform.forward) * 3.6f;
         bool grounded = Grounded;
         if (grounded && !NGear)
         {
@@ -131,7 +133,6 @@ public class RCC_CarControllerV3 : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
-        speed = 0;
         if (rb != null) rb.velocity = Vector3.zero;
         OnRCCPlayerCollision?.Invoke(this, collision);
     }

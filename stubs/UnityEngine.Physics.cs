@@ -52,7 +52,13 @@ namespace UnityEngine
         public float mass = 1f;
         public float drag;
         public float angularDrag = 0.05f;
-        public bool isKinematic;
+        bool kinematic;
+        /// <summary>A body made kinematic stops: its velocity is cleared.</summary>
+        public bool isKinematic
+        {
+            get => kinematic;
+            set { if (value) velocity = angularVelocity = Vector3.zero; kinematic = value; }
+        }
         public bool useGravity = true;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)

@@ -60,5 +60,6 @@ public abstract class Play : IDisposable
     {
         Car.transform.position = new Vector3(x, 0, z);
         Car.transform.eulerAngles = Vector3.zero;
+        Car.GetComponent<Rigidbody>().velocity = Vector3.zero;
     }
 }
