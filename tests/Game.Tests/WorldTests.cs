@@ -273,6 +273,7 @@ public class WorldTests : Play
         Assert.False(Shown("Trail L"));
         Do("hold S 0.3");
         Assert.Equal(1f, Obj("Brake Light L").GetComponent<LensFlare>().brightness);
+        Assert.True(Shown("Trail L"));
         Do("key R", "wait 0.4");
         Assert.Equal(0.2f, Car.GetComponent<Rigidbody>().drag);
         Assert.False(Car.GetComponent<In_Air_Controls>().grounded);
