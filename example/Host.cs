@@ -55,9 +55,10 @@ public class Host
                 case "quit": Engine.quitRequested = true; return true;
             }
         }
-        catch (Exception e) when (!(e is TargetInvocationException))
+        catch (Exception e)
         {
-            Console.WriteLine("Can't run '" + line + "': " + e.Message);
+            Exception cause = e is TargetInvocationException t ? t.InnerException : e;
+            Console.WriteLine("Can't run '" + line + "': " + cause.GetType().Name + ": " + cause.Message);
             return false;
         }
         Console.WriteLine("Unknown command: " + line);

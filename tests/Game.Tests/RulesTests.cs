@@ -1,5 +1,6 @@
 // The rules the jobs rest on, related cases grouped.
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -150,5 +151,61 @@ public class RulesTests : Play
         Assert.NotEqual("#0000FF", PlayerPrefs.GetString("car0_body"));
         Do("call Fenlano_Garage_Manager.OpenInApps false");
         Assert.Equal(Fenlano_Garage_Manager.screens.customizationColor, Garage.currentScreen);
+    }
+
+    [Fact]
+    public void Magmesh_routes_follow_the_nearest_node_then_each_bud()
+    {
+        EnterWorld("StartFreeMode");
+        MagMesh mm = Host.Get<MagMesh>();
+        MagMesh_BakedData baked = mm.GetComponent<MagMesh_BakedData>();
+        baked.InitializeBakeData();
+        mm.FindRouteBetween(mm.allAgents[0], mm.allAgents[8]);
+        Assert.Equal("_0_1_8", baked.allRoutes[0].routeCode);
+        Assert.Equal(40f + (float)System.Math.Sqrt(40 * 40 + 80 * 80), baked.allRoutes[0].routeDistance, 2);
+        Assert.All(baked.allRoutes, r => Assert.Matches("^_0(_\\d)*_8$", r.routeCode));
+        Assert.Contains(baked.allRoutes, r => r.routeCode == "_0_4_8" && Mathf.Abs(r.routeDistance - 2 * (float)System.Math.Sqrt(3200)) < 0.01f);
+    }
+
+    [Fact]
+    public void Markers_offer_their_race_by_kind()
+    {
+        EnterWorld("StartFreeMode");
+        Place(40, -95);
+        Do("hold W 1", "wait 4");
+        Assert.Equal("CHECKPOINT RACE 2", Text("Race Heading"));
+        Assert.Equal(2, CR.raceType);
+        Assert.Equal(45f, CR.timeToComplete);
+        Do("call Selected_Car_UI.RejectRace");
+        Place(80, -95);
+        Do("hold W 1", "wait 4");
+        Assert.Equal("DRIFT 3", Text("Race Heading"));
+        Assert.Equal(3, CR.raceType);
+        Assert.Equal(20, CR.driftScoreToBeat);
+        Do("call Selected_Car_UI.RejectRace");
+        Place(200, -95);
+        Do("wait 1");
+        Assert.False(Shown("Race Start Prompt"));
+    }
+
+    [Fact]
+    public void Screen_timing_later_call_wins()
+    {
+        Animated_Entry info = Garage.infoScreen;
+        info.EnableObject(1f);
+        Do("wait 0.5");
+        Assert.False(info.screen.activeSelf);
+        info.SetActive(false);
+        Do("wait 1");
+        Assert.False(info.screen.activeSelf);
+        info.EnableObject(0.2f);
+        Do("wait 0.3");
+        Assert.True(info.screen.activeSelf);
+        info.DisableObject();
+        Do("wait 0.1");
+        Assert.True(info.screen.activeSelf);
+        Assert.Equal("Exit", info.screen.GetComponent<Animator>().currentState);
+        Do("wait " + info.maxPossibleAnimationTime);
+        Assert.False(info.screen.activeSelf);
     }
 }
