@@ -20,9 +20,7 @@ public static class GarageScene
         Fenlano_Garage_Manager mgm = managers.AddComponent<Fenlano_Garage_Manager>();
         Economy_Manager em = Obj("Economy Manager").AddComponent<Economy_Manager>();
         FENLANO.In_App_Purchase_Manager iapm = Obj("IAP Manager").AddComponent<FENLANO.In_App_Purchase_Manager>();
-        Unity_Ads ads = Obj("Ads").AddComponent<Unity_Ads>();
-        ads.gameID = "0000000";
-        ads.testMode = true;
+        Unity_Ads ads = Ads();
         iapm.theMGM = mgm;
         iapm.theEM = em;
         mgm.theEM = em;

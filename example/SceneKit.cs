@@ -52,6 +52,14 @@ public static class SceneKit
         return e;
     }
 
+    public static Unity_Ads Ads()
+    {
+        Unity_Ads ads = Obj("Ads").AddComponent<Unity_Ads>();
+        ads.gameID = "0000000";
+        ads.testMode = true;
+        return ads;
+    }
+
     public static AudioSource Sound(string name, Transform parent, bool highPass = false)
     {
         GameObject g = Obj(name, parent);

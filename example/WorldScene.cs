@@ -25,9 +25,7 @@ public static class WorldScene
 
         DataCollector dc = Obj("Data Collector").AddComponent<DataCollector>();
         dc.theSCUI = ui;
-        Unity_Ads ads = Obj("Ads").AddComponent<Unity_Ads>();
-        ads.gameID = "0000000";
-        ads.testMode = true;
+        Unity_Ads ads = Ads();
         ui.theUADS = ads;
 
         Sound_Manager sm = Obj("Sound Manager").AddComponent<Sound_Manager>();

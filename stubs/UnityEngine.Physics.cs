@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse }
 
     public class Collider : Component
     {
@@ -59,18 +59,11 @@ namespace UnityEngine
             get => kinematic;
             set { if (value) velocity = angularVelocity = Vector3.zero; kinematic = value; }
         }
-        public bool useGravity = true;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
+            velocity += mode == ForceMode.Impulse ? force / mass : force * (Time.fixedDeltaTime / mass);
         }
     }
 
@@ -176,7 +169,7 @@ namespace UnityEngine
             foreach (Rigidbody rb in Engine.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
             {
                 if (rb.isKinematic) continue;
-                if (rb.useGravity) rb.velocity += gravity * dt;
+                rb.velocity += gravity * dt;
                 rb.velocity *= 1f / (1f + rb.drag * dt);
                 Transform t = rb.transform;
                 Vector3 p = t.position + rb.velocity * dt;

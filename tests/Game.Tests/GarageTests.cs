@@ -9,15 +9,6 @@ using Xunit;
 
 public class GarageTests : Play
 {
-    static string Log(Action a)
-    {
-        TextWriter old = Console.Out;
-        StringWriter w = new StringWriter();
-        Console.SetOut(w);
-        try { a(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
-
     static void Pay(string productId) =>
         Host.Get<FENLANO.In_App_Purchase_Manager>().ProcessPurchase(new PurchaseEventArgs(new Product(new ProductDefinition(productId, ProductType.Consumable))));
 

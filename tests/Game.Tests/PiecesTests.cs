@@ -10,15 +10,6 @@ using Xunit;
 
 public class PiecesTests : Play
 {
-    static string Log(Action a)
-    {
-        TextWriter old = Console.Out;
-        StringWriter w = new StringWriter();
-        Console.SetOut(w);
-        try { a(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
-
     [Fact]
     public void O1_colour_picker_image_tester_and_presets()
     {

@@ -33,6 +33,16 @@ public abstract class Play : IDisposable
         foreach (string line in lines) Assert.True(host.Run(line), line);
     }
 
+    /// <summary>What the game logs while the action runs.</summary>
+    protected static string Log(Action a)
+    {
+        TextWriter old = Console.Out;
+        StringWriter w = new StringWriter();
+        Console.SetOut(w);
+        try { a(); } finally { Console.SetOut(old); }
+        return w.ToString();
+    }
+
     protected static GameObject Obj(string name) => Host.Find(name);
     protected static string Text(string name) => Obj(name).GetComponent<Text>().text;
     protected static bool Shown(string name) => Obj(name).activeInHierarchy;
