@@ -463,6 +463,7 @@ public partial class Checkpoint_Resetter : MonoBehaviour
         checkpointsCollected++;
         theSM.cpSound.Play();
     }
+
     private void OnTriggerEnter(Collider col)
     {
         if (!playerInRace)

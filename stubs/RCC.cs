@@ -101,7 +101,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
         {
             float accel = engineTorque / 1000f * (boostInput > 1f ? 1.5f : 1f);
             float brake = brakeTorque / 100f;
-            if (gasInput > 0 && !reversing) speed = Mathf.Min(maxspeed * (boostInput > 1f ? 1.2f : 1f), speed + accel * gasInput * dt);
+            if (gasInput > 0 && !reversing) speed = Mathf.Min(maxspeed, speed + accel * gasInput * dt);
             else if (gasInput > 0) { speed = Mathf.MoveTowards(speed, 0, brake * dt); if (speed >= 0) reversing = false; }
             if (brakeInput > 0)
             {
