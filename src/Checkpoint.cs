@@ -17,22 +17,15 @@ public class Checkpoint : MonoBehaviour
     public bool startEffect;
 
     Car_Selection theCS;
-    World_Objects_Manager theWOM;
+    // this marker's start position and its index among the world's start positions
+    Transform startPos;
+    int index;
 
     void Start()
     {
         theCS = FindObjectOfType<Car_Selection>();
-        theWOM = theCS.GetComponent<World_Objects_Manager>();
-    }
-
-    void Update()
-    {
-        if (!startEffect)
-        {
-            return;
-        }
-        Transform startPos = transform;
-        int index = 0;
+        World_Objects_Manager theWOM = theCS.GetComponent<World_Objects_Manager>();
+        startPos = transform;
         for (int i = 0; i < theWOM.allStartPositions.Length; i++)
         {
             if (theWOM.allStartPositions[i].GetComponentInChildren<Checkpoint>() == this)
@@ -40,6 +33,14 @@ public class Checkpoint : MonoBehaviour
                 index = i;
                 startPos = theWOM.allStartPositions[i].transform;
             }
+        }
+    }
+
+    void Update()
+    {
+        if (!startEffect)
+        {
+            return;
         }
         Vector3 rot = new Vector3(0, startPos.eulerAngles.y, 0);
         Checkpoint_Resetter theCR = theCS.currentCarCR;
