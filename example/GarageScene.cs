@@ -146,11 +146,11 @@ public static class GarageScene
         mgm.levelsMainScreen = Entry("Modes Screen", canvas.transform, out Transform modes);
         Txt("Modes", modes, "FREE ROAM   PARKOUR   CHECKPOINTS   DRIFT");
         mgm.levelsSelectScreenParkour = Entry("Parkour Levels", canvas.transform, out Transform parkour);
-        mgm.allPOLevels = Levels("Parkour Level", parkour, 10, i => (30 + 5 * i, 60 + 5 * i));
+        mgm.allPOLevels = Levels("Parkour Level", parkour, 10, 0);
         mgm.levelsSelectScreenCheckpoint = Entry("Checkpoint Levels", canvas.transform, out Transform cps);
-        mgm.allCPLevels = Levels("Checkpoint Level", cps, 15, i => (20, 35));
+        mgm.allCPLevels = Levels("Checkpoint Level", cps, 15, 10);
         mgm.levelsSelectScreenDrift = Entry("Drift Levels", canvas.transform, out Transform drift);
-        mgm.allDriftLevels = Levels("Drift Level", drift, 10, i => (200, 100));
+        mgm.allDriftLevels = Levels("Drift Level", drift, 10, 25);
 
         mgm.infoScreen = Entry("Info Screen", canvas.transform, out Transform info);
         Btn("Privacy Policy", info).gameObject.AddComponent<URL_Button>().url = "https://www.example.com/privacy";
@@ -194,7 +194,7 @@ public static class GarageScene
         return picker;
     }
 
-    static Level_Info[] Levels(string name, Transform parent, int count, System.Func<int, (int three, int two)> stars)
+    static Level_Info[] Levels(string name, Transform parent, int count, int first)
     {
         Level_Info[] levels = new Level_Info[count];
         for (int i = 0; i < count; i++)
@@ -205,8 +205,7 @@ public static class GarageScene
             UI("Level_Frame_Locked", card.transform);
             levels[i] = card.AddComponent<Level_Info>();
             levels[i].stars = new GameObject[0];
-            levels[i].time3Stars = stars(i).three;
-            levels[i].time2Stars = stars(i).two;
+            (levels[i].time3Stars, levels[i].time2Stars) = Stars(first + i);
             levels[i].GetInstances();
         }
         return levels;

@@ -100,6 +100,10 @@ public static class SceneKit
         return parts.Select(p => Obj(p + " Projector", car).AddComponent<Animate_Projector>().GetComponent<Projector>()).ToArray();
     }
 
+    /// <summary>Level i's star limits, the same on its card and in its race: 3 and 2 stars at or under
+    /// these seconds (parkour 0-9, checkpoint 10-24), at or over these points (drift 25-34).</summary>
+    public static (int three, int two) Stars(int level) => level < 10 ? (30 + 5 * level, 60 + 5 * level) : level < 25 ? (20, 35) : (200, 100);
+
     public static string Key(int car, string what) => "car" + car + "_" + what;
 
     /// <summary>Gives each unset object field an object named after the field, under parent.</summary>

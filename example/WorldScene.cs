@@ -12,7 +12,7 @@ public static class WorldScene
 {
     /// <summary>Where start position i stands: levels in a far row, the free-roam races just ahead of
     /// the car's spawn point (0, 0, -100). Each race runs from its start along +z.</summary>
-    public static Vector3 StartPosition(int i) => i < 35 ? new Vector3((i - 17) * 150f, 0, 400f) : new Vector3((i - 35) * 40f, 0, -85f);
+    public static Vector3 StartPosition(int i) => i < 35 ? new Vector3((i - 17) * 50f, 0, 1000f) : new Vector3((i - 35) * 40f, 0, -85f);
 
     public static void Build()
     {
@@ -80,13 +80,14 @@ public static class WorldScene
         ui.claim2x_Parkour = Btn("Claim 2x Parkour", parkourEnd).gameObject;
         ui.claim2x_CP = Btn("Claim 2x Checkpoint", cpEnd).gameObject;
         ui.claim2x_Drift = Btn("Claim 2x Drift", driftEnd).gameObject;
+        foreach (GameObject claim in new[] { ui.claim2x_Parkour, ui.claim2x_CP, ui.claim2x_Drift }) claim.SetActive(false);
         (ui.star1Parkour, ui.star2Parkour, ui.star3Parkour) = Stars(parkourEnd);
         (ui.star1CP, ui.star2CP, ui.star3CP) = Stars(cpEnd);
         (ui.star1Drift, ui.star2Drift, ui.star3Drift) = Stars(driftEnd);
         foreach (var f in typeof(Selected_Car_UI).GetFields().Where(f => f.FieldType == typeof(Text) && f.GetValue(ui) == null))
         {
             Transform parent = f.Name.Contains("Parkour") || f.Name == "noResetTxt" || f.Name == "airTimeRewardTxt" ? parkourEnd
-                : f.Name.Contains("Drift") && f.Name != "driftTimeRewardTxt" || f.Name.Contains("NOS") ? driftEnd
+                : f.Name.ToLower().Contains("drift") && f.Name != "driftTimeRewardTxt" || f.Name.Contains("NOS") ? driftEnd
                 : f.Name.Contains("CP") || f.Name == "noDamageTxt" || f.Name == "driftTimeRewardTxt" ? cpEnd : game.transform;
             f.SetValue(ui, Txt(f.Name, parent));
         }
@@ -180,8 +181,11 @@ public static class WorldScene
         ui.thePSC.postProcessing = photo.AddComponent<VignetteAndChromaticAberration>();
 
         // Route nodes, baked as the editor button would
-        MagMesh mm = Obj("MagMesh", null, 0, 1, -130).AddComponent<MagMesh>();
+        MagMesh mm = Obj("MagMesh", null, 0, 0, -130).AddComponent<MagMesh>();
         for (int i = 0; i < 9; i++) Obj("Node " + i, mm.transform, (i % 3) * 40f, 0, (i / 3) * 40f);
+        // and one amid the levels' row, so that a node is within reach wherever a race runs (node codes
+        // are one digit, so ten nodes at most)
+        Obj("Node 9", mm.transform, 0, 0, 1250);
         mm.rayCollisionLayers = 1 << Host.MagMeshLayer;
         mm.gg = new Texture("Good Node");
         mm.bg = new Texture("Bad Node");
@@ -319,8 +323,7 @@ public static class WorldScene
             return gate.transform;
         }).ToArray();
         cp.raceObj.SetActive(false);
-        cp.time3Stars = kind == 3 ? 60 : 15;
-        cp.time2Stars = kind == 3 ? 30 : 25;
+        (cp.time3Stars, cp.time2Stars) = SceneKit.Stars(i);
         cp.raceCompletionTime = kind == 2 ? 45 : kind == 3 ? 20 : 0;
         start.SetActive(false);
         return start;

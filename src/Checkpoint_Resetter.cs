@@ -474,6 +474,8 @@ public partial class Checkpoint_Resetter : MonoBehaviour
         {
             if (col.transform == checkpointToCollect)
             {
+                lastPosition = col.transform.position;
+                lastEulers = col.transform.eulerAngles;
                 if (checkpointsCollected < allCPs.Length - 1)
                 {
                     CheckpointRace_CollectCheckpoint();
@@ -486,6 +488,8 @@ public partial class Checkpoint_Resetter : MonoBehaviour
         }
         else if (!AreWeOnLastCheckpoint() && col.transform == allCPs[checkpointsCollected])
         {
+            lastPosition = col.transform.position;
+            lastEulers = col.transform.eulerAngles;
             Parkour_CollectCheckpoint();
             if (AreWeOnLastCheckpoint())
             {

@@ -411,11 +411,15 @@ public class Selected_Car_UI : MonoBehaviour {
                     levelNumberTxt.gameObject.SetActive(true);
                     InterLevelInfo theILI = InterLevelInfo.instance;
                     int currentLevel = 0;
-                    // In mode 2, levelChoice is 0-based, so 4 shows as "LVL.05". In other modes 9
-                    // is subtracted, so 21 shows as "LVL.12".
+                    // In mode 2 (parkour), levelChoice is 0-based, so 4 shows as "LVL.05". Checkpoint
+                    // levels start at 10, so 21 shows as "LVL.12"; drift levels at 25, so 25 shows as "LVL.01".
                     if (theCS.selectedMode == 2)
                     {
                         currentLevel = theILI.levelChoice + 1;
+                    }
+                    else if (theCS.selectedMode == 3)
+                    {
+                        currentLevel = theILI.levelChoice - 24;
                     }
                     else
                     {

@@ -71,7 +71,7 @@ namespace UnityEngine
     {
         public float radius = 0.35f;
         public float suspensionDistance = 0.2f;
-        public bool isGrounded => transform.position.y - radius <= Physics.GroundHeight(transform.position, transform.position.y) + suspensionDistance;
+        public bool isGrounded => transform.position.y - radius <= Physics.GroundHeight(transform.position, transform.position.y, gameObject.layer) + suspensionDistance;
     }
 
     public struct RaycastHit
@@ -85,7 +85,6 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider;
-        public Vector3 relativeVelocity;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
     }
@@ -112,13 +111,14 @@ namespace UnityEngine
         static bool Overlap(Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax) =>
             amin.x < bmax.x && amax.x > bmin.x && amin.y < bmax.y && amax.y > bmin.y && amin.z < bmax.z && amax.z > bmin.z;
 
-        /// <summary>The ground under a point: the plane y = 0, or the highest static box top a body at height y stands on or steps onto.</summary>
-        internal static float GroundHeight(Vector3 p, float y)
+        /// <summary>The ground under a point: the plane y = 0, or the highest static box top a body at height y stands on or steps onto;
+        /// boxes on a layer that the body's layer ignores are not ground.</summary>
+        internal static float GroundHeight(Vector3 p, float y, int layer)
         {
             float ground = 0;
             foreach (Collider c in Active())
             {
-                if (c.isTrigger || c.attachedRigidbody != null || !c.Box(out Vector3 min, out Vector3 max)) continue;
+                if (c.isTrigger || c.attachedRigidbody != null || ignoredLayers.Contains((layer, c.gameObject.layer)) || !c.Box(out Vector3 min, out Vector3 max)) continue;
                 if (p.x >= min.x && p.x <= max.x && p.z >= min.z && p.z <= max.z && max.y <= y + StepHeight && max.y > ground)
                     ground = max.y;
             }
@@ -173,7 +173,7 @@ namespace UnityEngine
                 rb.velocity *= 1f / (1f + rb.drag * dt);
                 Transform t = rb.transform;
                 Vector3 p = t.position + rb.velocity * dt;
-                float ground = GroundHeight(p, t.position.y);
+                float ground = GroundHeight(p, t.position.y, rb.gameObject.layer);
                 if (p.y <= ground)
                 {
                     p.y = ground;
@@ -207,13 +207,8 @@ namespace UnityEngine
         {
             void To(Collider self, Collider other)
             {
-                object arg = other;
+                object arg = trigger ? other : new Collision { collider = other };
                 string msg = trigger ? (enter ? "OnTriggerEnter" : "OnTriggerExit") : "OnCollisionEnter";
-                if (!trigger)
-                {
-                    Rigidbody ro = other.attachedRigidbody, rs = self.attachedRigidbody;
-                    arg = new Collision { collider = other, relativeVelocity = (ro?.velocity ?? Vector3.zero) - (rs?.velocity ?? Vector3.zero) };
-                }
                 Engine.SendToObject(self.gameObject, msg, arg);
                 Rigidbody body = self.attachedRigidbody;
                 if (body != null && body.gameObject != self.gameObject) Engine.SendToObject(body.gameObject, msg, arg);

@@ -36,17 +36,10 @@ namespace UnityEngine.UI
         public float minValue;
         public float maxValue = 1f;
         float current;
-        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
         public float value
         {
             get => current;
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (v == current) return;
-                current = v;
-                onValueChanged.Invoke(v);
-            }
+            set => current = Mathf.Clamp(value, minValue, maxValue);
         }
     }
 }

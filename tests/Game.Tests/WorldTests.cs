@@ -72,6 +72,7 @@ public class WorldTests : Play
     {
         EnterWorld("StartParkour", 0);
         Assert.Equal("TIMER: 00m00s", Text("timerText"));
+        Do("wait 12");
         DriveLevel();
         Assert.True(Shown("Parkour Complete"));
         Assert.True(Host.Get<FinishCamera>().GetComponent<Camera>().enabled);
@@ -81,10 +82,14 @@ public class WorldTests : Play
         Assert.Equal("1500", Text("totalRewardParkourTxt"));
         Assert.Equal(1500, Money);
         Assert.Equal(Text("completionTimeParkourTxt"), Text("bestCompletionTimeParkourTxt"));
-        Assert.InRange(Best_Times.instance.allTimes[0], 5f, 15f);
+        Assert.InRange(Best_Times.instance.allTimes[0], 16f, 29f);
         Do("wait 3");
         Assert.True(Shown("Star 3"));
         Assert.False(Best_Times.instance.allLocked[1]);
+        Do("call Selected_Car_UI.OK_Race_Complete", "wait 0.5");
+        MainMenu();
+        Do("call Fenlano_Garage_Manager.ChooseCar true", "wait 1", "call Fenlano_Garage_Manager.StartParkour", "wait 1");
+        Assert.Equal(3, Garage.allPOLevels[0].starsScored);
     }
 
     [Fact]
@@ -113,11 +118,13 @@ public class WorldTests : Play
         Do("wait 10");
         Assert.True(Shown("Checkpoint Lost"));
         Assert.False(Shown("Continue By Ad"));
-        Do("call Selected_Car_UI.Retry_Race_Complete");
+        Do("call Selected_Car_UI.Retry_Race_Complete", "wait 8");
         DriveLevel();
         Assert.True(Shown("Checkpoint Complete"));
         Assert.Equal("2000", Text("totalRewardCPTxt"));
         Assert.Equal(2000, Money);
+        Assert.InRange(Best_Times.instance.allTimes[10], 16f, 19f);
+        Assert.True(Shown("Star 3"));
     }
 
     [Fact]
@@ -130,8 +137,13 @@ public class WorldTests : Play
         Do("hold Space 2");
         Assert.Equal("100 %", Text("driftPercentage"));
         Assert.True(Shown("Fire"));
-        Do("hold W 12", "wait 6");
+        Assert.False(Shown("driftPointsTxt"));
+        Do("hold W 1", "hold Space 3", "hold W 12", "wait 6");
         Assert.True(Shown("Drift Complete"));
+        Assert.InRange(CR.driftModeCurrentDrift, 30f, 99f);
+        Assert.True(Shown("Star 1"));
+        Assert.False(Shown("Star 2"));
+        Assert.Equal(CR.driftModeCurrentDrift.ToString("f1"), Text("driftPointsTxt"));
         Assert.Equal("2800", Text("totalRewardDriftTxt"));
         Assert.Equal(2800, Money);
         Assert.Equal(CR.driftModeCurrentDrift, Best_Times.instance.allTimes[25]);
@@ -182,22 +194,34 @@ public class WorldTests : Play
         Assert.False(CR.playerInRace);
         Do("call Selected_Car_UI.Home", "wait 0.1");
         Assert.Equal(0, Engine.loadedScene);
+        EnterWorld("StartDriftMode", 25);
+        Do("wait 3.5", "call Selected_Car_UI.ShowPauseUI true");
+        Assert.Equal("LVL.01", Text("levelNumberTxt"));
     }
 
     [Fact]
     public void W8_reset_and_repair()
     {
-        EnterWorld("StartFreeMode");
-        Do("hold W 1", "wait 4", "call Selected_Car_UI.StartRace", "wait 3.5", "hold W 2", "key R", "wait 0.5");
-        Assert.Equal(WorldScene.StartPosition(35), Car.transform.position);
+        EnterWorld("StartParkour", 0);
+        Transform gate = CR.allCPs[0];
+        Do("wait 3");
+        while (CR.checkpointsCollected == 0) Do("hold W 0.5");
+        Do("key R", "wait 0.5");
+        Assert.Equal(gate.position.z, Car.transform.position.z);
         Assert.Equal(1, DataCollector._instance.noOfResets);
-        Do("call Selected_Car_UI.LeaveCurrentRace", "hold W 1", "hold D 1", "call Selected_Car_UI.ResetCar");
+        Do("call Selected_Car_UI.ExtremeReset", "wait 0.5");
+        Assert.Equal(gate.position.z, Car.transform.position.z);
+        DriveLevel();
+        Assert.True(Shown("Parkour Complete"));
+        Do("call Selected_Car_UI.Retry_Race_Complete", "wait 3.5", "call Selected_Car_UI.LeaveCurrentRace", "hold W 1", "hold D 1", "call Selected_Car_UI.ResetCar");
         Vector3 here = Car.transform.position;
         Assert.True(here.y > 1.9f);
         Assert.Equal(0f, Car.transform.eulerAngles.x, 2);
         Do("call Selected_Car_UI.ExtremeReset");
         Transform node = Host.Get<MagMesh>().FindClosestTransform(here);
         Assert.Equal(node.position + Vector3.up * 2, Car.transform.position);
+        Do("wait 1", "hold W 2");
+        Assert.NotEqual("0    km/h", Text("Speed"));
         Do("call Selected_Car_UI.RepairCar");
         Assert.False(Car.repairNow);
     }
