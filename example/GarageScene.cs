@@ -83,12 +83,12 @@ public static class GarageScene
         main.gameObject.AddComponent<TiltWindow>();
         mgm.CarChangeUI = new Fenlano_Garage_Manager.carChangeUI { maxAcceleration = 60000, maxTopSpeed = 400, maxBreaking = 8000 };
         Fill(mgm.CarChangeUI, main);
-        mgm.carBuyButton = Btn("Buy Button", main).gameObject;
+        mgm.carBuyButton = Wire(Btn("Buy Button", main), "Fenlano_Garage_Manager.OpenBuyInterface").gameObject;
         mgm.carBuyAmtTxt = Txt("Buy Price", mgm.carBuyButton.transform);
-        mgm.carBuyIAPButton = Btn("Store Buy Button", main).gameObject;
+        mgm.carBuyIAPButton = Wire(Btn("Store Buy Button", main), "Fenlano_Garage_Manager.IAP_BuyCurrentCar").gameObject;
         mgm.iapBuyAmtTxt = Txt("Store Price", mgm.carBuyIAPButton.transform);
-        mgm.customizeBTN = Btn("Customize Button", main);
-        mgm.upgradeBTN = Btn("Upgrade Button", main);
+        mgm.customizeBTN = Wire(Btn("Customize Button", main), "Fenlano_Garage_Manager.OpenCustomization true");
+        mgm.upgradeBTN = Wire(Btn("Upgrade Button", main), "Fenlano_Garage_Manager.OpenCarUpgradeScreen true");
         mgm.backButton = Btn("Back Button", main);
         mgm.allUIThatIsEnabledInMainMenuButNotInUpgradeMenu = new[] { UI("Car Arrows", main), UI("Mode Button", main) };
 
@@ -98,7 +98,7 @@ public static class GarageScene
 
         mgm.carBuyScreen = ScreenObj("Buy Confirmation", canvas.transform).AddComponent<Buy_Swiper>();
         mgm.carBuyScreen.messageTxt = Txt("Buy Message", mgm.carBuyScreen.transform);
-        Btn("Confirm Buy", mgm.carBuyScreen.transform).onClick.AddListener(mgm.BuyCurrentCar);
+        Wire(Btn("Confirm Buy", mgm.carBuyScreen.transform), "Fenlano_Garage_Manager.BuyCurrentCar");
 
         mgm.customizeScreen = Entry("Customize Screen", canvas.transform, out Transform customize);
         mgm.rimBTN = Btn("Rims Button", customize);
@@ -199,10 +199,13 @@ public static class GarageScene
         Level_Info[] levels = new Level_Info[count];
         for (int i = 0; i < count; i++)
         {
+            // each frame and star shows a text, so that the screen print tells the card's state
             GameObject card = UI(name + " " + (i + 1), parent);
             GameObject open = UI("Level_Frame_UnLocked", card.transform);
-            for (int s = 1; s <= 3; s++) UI("Image_Star_" + s, open.transform).AddComponent<Image>();
-            UI("Level_Frame_Locked", card.transform);
+            Txt(card.name, open.transform, "open");
+            for (int s = 1; s <= 3; s++) Txt("Image_Star_" + s, open.transform, "*");
+            Wire(Btn("Play", open.transform), "Fenlano_Garage_Manager.PlayLevel " + (first + i));
+            Txt(card.name, UI("Level_Frame_Locked", card.transform).transform, "locked");
             levels[i] = card.AddComponent<Level_Info>();
             levels[i].stars = new GameObject[0];
             (levels[i].time3Stars, levels[i].time2Stars) = Stars(first + i);

@@ -1,6 +1,7 @@
 // The host: plays Unity's part for the game. It registers the two scenes as the build's scene list,
 // names the layers, loads scene 0, and plays the player's commands, one a line.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -12,10 +13,22 @@ public class Host
 {
     public const int MagMeshLayer = 8, ObstacleLayer = 9;
 
+    /// <summary>The buttons that the scenes wire to a call, by the call's words (SceneKit.Wire).</summary>
+    public static readonly Dictionary<string, Button> Buttons = new Dictionary<string, Button>(StringComparer.OrdinalIgnoreCase);
+
+    /// <summary>Members that only an answer of the store or of the ad service, or the game's own code
+    /// paying out, reaches: no button of the player's calls them.</summary>
+    static readonly string[] NotButtons =
+    {
+        "Fenlano_Garage_Manager.BuyCarDirectly_CallBack", "Fenlano_Garage_Manager.EarnFreeCoins_Reward", "Economy_Manager.UnlockCar",
+        "Player_Wallet.AddToWallet", "Selected_Car_UI.SkipCP_CallBack", "Selected_Car_UI.DoubleReward_CallBack", "Selected_Car_UI.Checkpoint_Continue_CallBack"
+    };
+
     /// <summary>Sets up the engine and opens the garage.</summary>
     public Host()
     {
         Engine.Reset();
+        Buttons.Clear();
         LayerMask.SetLayerName(MagMeshLayer, "MagMeshLayer");
         LayerMask.SetLayerName(ObstacleLayer, "Obstacles");
         Engine.RegisterScene(0, GarageScene.Build);
@@ -35,7 +48,7 @@ public class Host
         {
             switch (w[0])
             {
-                case "call": Call(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null); Engine.Step(); return true;
+                case "call": Call(string.Join(" ", w.Skip(1)), true); Engine.Step(); return true;
                 case "set": Set(w[1], w[2], string.Join(" ", w.Skip(3))); Engine.Step(); return true;
                 case "key":
                     KeyCode[] keys = w[1].Split('+').Select(k => Enum.Parse<KeyCode>(k, true)).ToArray();
@@ -81,11 +94,26 @@ public class Host
     static Type GameType(string name) => typeof(Fenlano_Garage_Manager).Assembly.GetTypes()
         .FirstOrDefault(t => t.FullName == name || t.Name == name) ?? throw new ArgumentException("no type " + name);
 
-    static void Call(string target, string arg)
+    /// <summary>Runs a method of the active component of that type, with its argument, as a button's
+    /// OnClick entry does. A player's call (byPlayer) reaches only what a button reaches: a member
+    /// that a scene's button is wired to runs by pressing that button, while it is shown and
+    /// interactable.</summary>
+    public static void Call(string words, bool byPlayer = false)
     {
+        string[] w = words.Split(' ', 2);
+        string target = w[0], arg = w.Length > 1 ? w[1] : null;
         int dot = target.LastIndexOf('.');
         Type t = GameType(target.Substring(0, dot));
-        string method = target.Substring(dot + 1);
+        string method = target.Substring(dot + 1), member = t.Name + "." + method;
+        if (byPlayer && NotButtons.Contains(member))
+            throw new ArgumentException(member + " answers the store or the ad service, or pays out for the game; no button calls it");
+        if (byPlayer && Buttons.Keys.Any(k => k.Split(' ')[0] == member))
+        {
+            Buttons.TryGetValue(arg == null ? member : member + " " + arg, out Button b);
+            if (!b || !b.gameObject.activeInHierarchy || !b.interactable) throw new ArgumentException("no button for " + words + " is shown and can be pressed");
+            b.onClick.Invoke();
+            return;
+        }
         Component c = Active(t);
         foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.Name == method))
         {

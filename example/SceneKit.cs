@@ -34,6 +34,15 @@ public static class SceneKit
 
     public static Button Btn(string name, Transform parent) => UI(name, parent).AddComponent<Button>();
 
+    /// <summary>Wires a button to a call of the game, as a Unity scene's OnClick entry names a method
+    /// and its argument. The host's `call` with the same words presses this button.</summary>
+    public static Button Wire(Button button, string call)
+    {
+        button.onClick.AddListener(() => Host.Call(call));
+        Host.Buttons[call] = button;
+        return button;
+    }
+
     /// <summary>A screen or prompt: the host's screen print lists it while it is shown.</summary>
     public static GameObject ScreenObj(string name, Transform parent, bool animated = false)
     {

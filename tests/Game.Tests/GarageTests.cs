@@ -65,8 +65,7 @@ public class GarageTests : Play
         Assert.True(Shown("In-App Screen"));
         Do("call Fenlano_Garage_Manager.OpenInApps false", "call Economy_Manager.CheatMoney", "call Fenlano_Garage_Manager.OpenBuyInterface");
         Assert.Equal("Buy Cooper for 20000 ?", Text("Buy Message"));
-        Obj("Confirm Buy").GetComponent<Button>().onClick.Invoke();
-        Do("wait 0.1");
+        Do("call Fenlano_Garage_Manager.BuyCurrentCar", "wait 0.1");
         Assert.Equal(80000, Money);
         Assert.Equal("ULLLL", PlayerPrefs.GetString("ppf_Cars_Unlocked"));
         Assert.True(Shown("Main Menu"));

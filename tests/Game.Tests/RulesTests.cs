@@ -35,6 +35,23 @@ public class RulesTests : Play
     }
 
     [Fact]
+    public void A_call_reaches_only_what_a_players_button_reaches()
+    {
+        MainMenu();
+        Do("call Fenlano_Garage_Manager.Prev_Car");
+        Assert.Contains("no button calls it", Log(() => Assert.False(host.Run("call Fenlano_Garage_Manager.BuyCarDirectly_CallBack"))));
+        Assert.False(host.Run("call Fenlano_Garage_Manager.OpenCustomization true"));
+        Assert.False(host.Run("call Fenlano_Garage_Manager.BuyCurrentCar"));
+        Do("call Fenlano_Garage_Manager.Next_Car", "call Fenlano_Garage_Manager.ChooseCar true", "wait 1", "call Fenlano_Garage_Manager.StartParkour", "wait 1");
+        Assert.Contains("Parkour Level 1: open\n  Parkour Level 2: locked\n  Parkour Level 3: locked", Host.Screen());
+        Assert.False(host.Run("call Fenlano_Garage_Manager.PlayLevel 2"));
+        Do("wait 3");
+        Assert.Equal(0, Engine.loadedScene);
+        Assert.Equal("LLLLL", PlayerPrefs.GetString("ppf_Cars_Unlocked"));
+        Assert.Equal(0, Money);
+    }
+
+    [Fact]
     public void Level_locks_and_stars_by_mode()
     {
         Best_Times bt = Best_Times.instance;
@@ -63,6 +80,7 @@ public class RulesTests : Play
     [Fact]
     public void Time_text_and_level_label()
     {
+        Best_Times.instance.SetTimeForLevel(20, 30);
         EnterWorld("StartCheckpoints", 21);
         MethodInfo time = typeof(Checkpoint_Resetter).GetMethod("GetTimeFromFloat", BindingFlags.Instance | BindingFlags.NonPublic);
         Assert.Equal("02m 05s", time.Invoke(CR, new object[] { 125.7f }));

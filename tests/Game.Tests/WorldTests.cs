@@ -89,7 +89,7 @@ public class WorldTests : Play
         Do("call Selected_Car_UI.OK_Race_Complete", "wait 0.5");
         MainMenu();
         Do("call Fenlano_Garage_Manager.ChooseCar true", "wait 1", "call Fenlano_Garage_Manager.StartParkour", "wait 1");
-        Assert.Equal(3, Garage.allPOLevels[0].starsScored);
+        Assert.Contains("Parkour Level 1: open\n  Image_Star_1: *\n  Image_Star_2: *\n  Image_Star_3: *", Host.Screen());
     }
 
     [Fact]
@@ -177,6 +177,7 @@ public class WorldTests : Play
     [Fact]
     public void W7_pause_next_retry_leave_and_home()
     {
+        Best_Times.instance.SetTimeForLevel(3, 40);
         EnterWorld("StartParkour", 4);
         Do("wait 3.5", "call Selected_Car_UI.ShowPauseUI true");
         Assert.Equal(0f, Time.timeScale);
