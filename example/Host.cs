@@ -13,15 +13,17 @@ public class Host
 {
     public const int MagMeshLayer = 8, ObstacleLayer = 9;
 
-    /// <summary>The buttons that the scenes wire to a call, by the call's words (SceneKit.Wire).</summary>
-    public static readonly Dictionary<string, Button> Buttons = new Dictionary<string, Button>(StringComparer.OrdinalIgnoreCase);
+    /// <summary>The buttons that the scenes wire to a call, with the call's words (SceneKit.Wire).</summary>
+    public static readonly List<(string call, Button button)> Buttons = new List<(string, Button)>();
 
     /// <summary>Members that only an answer of the store or of the ad service, or the game's own code
-    /// paying out, reaches: no button of the player's calls them.</summary>
+    /// paying out, reaches: no button of the player's calls them. So too every member of the race
+    /// logic and the start positions, which the car, its triggers and Selected_Car_UI's buttons reach.</summary>
     static readonly string[] NotButtons =
     {
         "Fenlano_Garage_Manager.BuyCarDirectly_CallBack", "Fenlano_Garage_Manager.EarnFreeCoins_Reward", "Economy_Manager.UnlockCar",
-        "Player_Wallet.AddToWallet", "Selected_Car_UI.SkipCP_CallBack", "Selected_Car_UI.DoubleReward_CallBack", "Selected_Car_UI.Checkpoint_Continue_CallBack"
+        "Player_Wallet.AddToWallet", "Selected_Car_UI.SkipCP_CallBack", "Selected_Car_UI.DoubleReward_CallBack", "Selected_Car_UI.Checkpoint_Continue_CallBack",
+        "Checkpoint_Resetter", "World_Objects_Manager"
     };
 
     /// <summary>Sets up the engine and opens the garage.</summary>
@@ -105,12 +107,13 @@ public class Host
         int dot = target.LastIndexOf('.');
         Type t = GameType(target.Substring(0, dot));
         string method = target.Substring(dot + 1), member = t.Name + "." + method;
-        if (byPlayer && NotButtons.Contains(member))
-            throw new ArgumentException(member + " answers the store or the ad service, or pays out for the game; no button calls it");
-        if (byPlayer && Buttons.Keys.Any(k => k.Split(' ')[0] == member))
+        if (byPlayer && (NotButtons.Contains(member) || NotButtons.Contains(t.Name)))
+            throw new ArgumentException(member + ": only the game's own code, or the store's or the ad service's answer, calls it; no button does");
+        if (byPlayer && Buttons.Any(w => w.call.Split(' ')[0] == member))
         {
-            Buttons.TryGetValue(arg == null ? member : member + " " + arg, out Button b);
-            if (!b || !b.gameObject.activeInHierarchy || !b.interactable) throw new ArgumentException("no button for " + words + " is shown and can be pressed");
+            Button b = Buttons.FirstOrDefault(w => string.Equals(w.call, arg == null ? member : member + " " + arg, StringComparison.OrdinalIgnoreCase)
+                && w.button && w.button.gameObject.activeInHierarchy && w.button.interactable).button;
+            if (!b) throw new ArgumentException("no button for " + words + " is shown and can be pressed");
             b.onClick.Invoke();
             return;
         }
@@ -130,6 +133,7 @@ public class Host
         throw new ArgumentException("no method " + target + (arg == null ? "" : " taking " + arg));
     }
 
+    /// <summary>Moves a control: a slider's value, or a colour picker's colour; nothing else.</summary>
     static void Set(string objectName, string member, string value)
     {
         GameObject g = Find(objectName) ?? throw new ArgumentException("no object " + objectName);
@@ -137,11 +141,10 @@ public class Host
         Type t = GameType(member.Substring(0, dot));
         Component c = g.GetComponent(t) ?? throw new ArgumentException(objectName + " has no " + t.Name);
         string name = member.Substring(dot + 1);
-        PropertyInfo p = t.GetProperty(name);
-        FieldInfo f = t.GetField(name);
-        Type type = p?.PropertyType ?? f?.FieldType ?? throw new ArgumentException("no member " + member);
-        if (!TryParse(value, type, out object v)) throw new ArgumentException("can't read " + value);
-        if (p != null) p.SetValue(c, v); else f.SetValue(c, v);
+        PropertyInfo p = (c is Slider && name == "value") || (c is ColorPicker && name == "CurrentColor") ? t.GetProperty(name) : null;
+        if (p == null) throw new ArgumentException(member + " is no control that a player moves");
+        if (!TryParse(value, p.PropertyType, out object v)) throw new ArgumentException("can't read " + value);
+        p.SetValue(c, v);
     }
 
     static bool TryParse(string s, Type t, out object value)

@@ -39,7 +39,8 @@ public static class SceneKit
     public static Button Wire(Button button, string call)
     {
         button.onClick.AddListener(() => Host.Call(call));
-        Host.Buttons[call] = button;
+        Host.Buttons.RemoveAll(w => !w.button);
+        Host.Buttons.Add((call, button));
         return button;
     }
 

@@ -65,10 +65,10 @@ public static class WorldScene
         Transform cpEnd = (ui.raceEndPrompt_Checkpoint = ScreenObj("Checkpoint Complete", game.transform)).transform;
         Transform driftEnd = (ui.raceEndPrompt_Drift = ScreenObj("Drift Complete", game.transform)).transform;
         ui.checkpointLose_Screen = ScreenObj("Checkpoint Lost", game.transform);
-        ui.continueRewarded_CP = Btn("Continue By Ad", ui.checkpointLose_Screen.transform).gameObject;
+        ui.continueRewarded_CP = Wire(Btn("Continue By Ad", ui.checkpointLose_Screen.transform), "Selected_Car_UI.Checkpoint_Continue").gameObject;
         ui.driftLose_Screen = ScreenObj("Drift Lost", game.transform);
         ui.freeRoamLose_Screen_CP = ScreenObj("Free Roam Checkpoint Lost", game.transform);
-        ui.continueRewarded_CP_FR = Btn("Continue By Ad (Free Roam)", ui.freeRoamLose_Screen_CP.transform);
+        ui.continueRewarded_CP_FR = Wire(Btn("Continue By Ad (Free Roam)", ui.freeRoamLose_Screen_CP.transform), "Selected_Car_UI.Checkpoint_Continue");
         Txt("Continue Text", ui.continueRewarded_CP_FR.transform, "CONTINUE +10s");
         ui.freeRoamLose_Screen_Drift = ScreenObj("Free Roam Drift Lost", game.transform);
         Txt("Lost Text", ui.checkpointLose_Screen.transform, "TIME OUT!");
@@ -77,9 +77,9 @@ public static class WorldScene
         ui.raceNextBTN_Parkour = Btn("Next Parkour", parkourEnd).gameObject;
         ui.raceNextBTN_Checkpoint = Btn("Next Checkpoint", cpEnd).gameObject;
         ui.raceNextBTN_Drift = Btn("Next Drift", driftEnd).gameObject;
-        ui.claim2x_Parkour = Btn("Claim 2x Parkour", parkourEnd).gameObject;
-        ui.claim2x_CP = Btn("Claim 2x Checkpoint", cpEnd).gameObject;
-        ui.claim2x_Drift = Btn("Claim 2x Drift", driftEnd).gameObject;
+        ui.claim2x_Parkour = Wire(Btn("Claim 2x Parkour", parkourEnd), "Selected_Car_UI.Double_Reward").gameObject;
+        ui.claim2x_CP = Wire(Btn("Claim 2x Checkpoint", cpEnd), "Selected_Car_UI.Double_Reward").gameObject;
+        ui.claim2x_Drift = Wire(Btn("Claim 2x Drift", driftEnd), "Selected_Car_UI.Double_Reward").gameObject;
         foreach (GameObject claim in new[] { ui.claim2x_Parkour, ui.claim2x_CP, ui.claim2x_Drift }) claim.SetActive(false);
         (ui.star1Parkour, ui.star2Parkour, ui.star3Parkour) = Stars(parkourEnd);
         (ui.star1CP, ui.star2CP, ui.star3CP) = Stars(cpEnd);

@@ -39,9 +39,10 @@ public class RulesTests : Play
     {
         MainMenu();
         Do("call Fenlano_Garage_Manager.Prev_Car");
-        Assert.Contains("no button calls it", Log(() => Assert.False(host.Run("call Fenlano_Garage_Manager.BuyCarDirectly_CallBack"))));
+        Assert.Contains("no button does", Log(() => Assert.False(host.Run("call Fenlano_Garage_Manager.BuyCarDirectly_CallBack"))));
         Assert.False(host.Run("call Fenlano_Garage_Manager.OpenCustomization true"));
         Assert.False(host.Run("call Fenlano_Garage_Manager.BuyCurrentCar"));
+        Assert.False(host.Run("set Player_Wallet Player_Wallet.money 500000"));
         Do("call Fenlano_Garage_Manager.Next_Car", "call Fenlano_Garage_Manager.ChooseCar true", "wait 1", "call Fenlano_Garage_Manager.StartParkour", "wait 1");
         Assert.Contains("Parkour Level 1: open\n  Parkour Level 2: locked\n  Parkour Level 3: locked", Host.Screen());
         Assert.False(host.Run("call Fenlano_Garage_Manager.PlayLevel 2"));

@@ -168,6 +168,8 @@ public class WorldTests : Play
         Do("call Selected_Car_UI.Double_Reward");
         Assert.Equal(3000, Money);
         Assert.Equal("3000", Text("doubleRewardTxt_Parkour"));
+        Assert.False(host.Run("call Selected_Car_UI.Double_Reward"));
+        Assert.Equal(3000, Money);
         Do("call Selected_Car_UI.Retry_Race_Complete", "wait 0.1");
         CR.doubleAllRewards = true;
         DriveLevel();
