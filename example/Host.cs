@@ -109,10 +109,10 @@ public class Host
         string method = target.Substring(dot + 1), member = t.Name + "." + method;
         if (byPlayer && (NotButtons.Contains(member) || NotButtons.Contains(t.Name)))
             throw new ArgumentException(member + ": only the game's own code, or the store's or the ad service's answer, calls it; no button does");
-        if (byPlayer && Buttons.Any(w => w.call.Split(' ')[0] == member))
+        if (byPlayer && Buttons.Any(x => x.call.Split(' ')[0] == member))
         {
-            Button b = Buttons.FirstOrDefault(w => string.Equals(w.call, arg == null ? member : member + " " + arg, StringComparison.OrdinalIgnoreCase)
-                && w.button && w.button.gameObject.activeInHierarchy && w.button.interactable).button;
+            Button b = Buttons.FirstOrDefault(x => string.Equals(x.call, arg == null ? member : member + " " + arg, StringComparison.OrdinalIgnoreCase)
+                && x.button && x.button.gameObject.activeInHierarchy && x.button.interactable).button;
             if (!b) throw new ArgumentException("no button for " + words + " is shown and can be pressed");
             b.onClick.Invoke();
             return;
