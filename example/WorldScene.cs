@@ -183,8 +183,7 @@ public static class WorldScene
         // Route nodes, baked as the editor button would
         MagMesh mm = Obj("MagMesh", null, 0, 0, -130).AddComponent<MagMesh>();
         for (int i = 0; i < 9; i++) Obj("Node " + i, mm.transform, (i % 3) * 40f, 0, (i / 3) * 40f);
-        // and one amid the levels' row, so that a node is within reach wherever a race runs (node codes
-        // are one digit, so ten nodes at most)
+        // and one amid the levels' row, so that a node is within reach wherever a race runs
         Obj("Node 9", mm.transform, 0, 0, 1250);
         mm.rayCollisionLayers = 1 << Host.MagMeshLayer;
         mm.gg = new Texture("Good Node");

@@ -97,8 +97,11 @@ public class MagMesh : MonoBehaviour
         mmBD = this.GetComponent<MagMesh_BakedData>();
         mmBD.InitializeBakeData();
 
-        // Requires at least eight children, otherwise the index is out of range.
-        FindRouteBetween(allAgents[6], allAgents[7]);
+        // The stored route runs from node 6 to node 7, so a mesh of fewer than eight nodes bakes none.
+        if (allAgents.Length > 7)
+        {
+            FindRouteBetween(allAgents[6], allAgents[7]);
+        }
     }
 
     private void OnDrawGizmosSelected()
@@ -230,8 +233,8 @@ public class MagMesh : MonoBehaviour
     /// Depth-first walk from mma1 along nearest-first neighbours until mma2 is a neighbour of the
     /// current agent. Each finished route is stored with its nodes, summed length and code.
     /// Neighbours not taken become "possible buds": the code of the path so far plus the skipped
-    /// neighbour. The search ends when no buds remain, or when the walk backs up to depth 0 with
-    /// nowhere to go.
+    /// neighbour. The search ends when no buds remain, when the walk backs up to depth 0 with
+    /// nowhere to go, or when the current agent has no neighbour left to try.
     /// </summary>
     public void FindRouteBetween(MagMeshAgent mma1, MagMeshAgent mma2)
     {
@@ -479,6 +482,9 @@ public class MagMesh : MonoBehaviour
                     {
                         Debug.LogError("NO ROUTES FOUND");
                     }
+                    // No neighbour is left to try from here, so the search ends.
+                    nodeFound = true;
+                    gotEverything = true;
                 }
             }
         }
@@ -581,9 +587,9 @@ public class MagMesh : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads the code two characters at a time. A pair starting with '_' raises budIndex, and only
-    /// the second character is looked up as the agent number. E.g. "_3_5" gives agents 3 and 5 with
-    /// indexes 1 and 2.
+    /// Reads the code two characters at a time. A pair starting with '_' raises budIndex, and the
+    /// pair without its '_' is looked up as the agent number. E.g. "_312" gives agents 3 and 12 with
+    /// indexes 1 and 1.
     /// </summary>
     List<budData> GenerateBudData(string budCode)
     {
@@ -597,7 +603,7 @@ public class MagMesh : MonoBehaviour
             {
                 budIndex++;
             }
-            mma = GetAgentByCode(budCode[i + 1].ToString());
+            mma = GetAgentByCode(budCode.Substring(i, 2).TrimStart('_'));
             budData tb = new budData();
             tb.agent = mma;
             tb.index = budIndex;

@@ -184,6 +184,26 @@ public class RulesTests : Play
         Assert.Equal(40f + (float)System.Math.Sqrt(40 * 40 + 80 * 80), baked.allRoutes[0].routeDistance, 2);
         Assert.All(baked.allRoutes, r => Assert.Matches("^_0(_\\d)*_8$", r.routeCode));
         Assert.Contains(baked.allRoutes, r => r.routeCode == "_0_4_8" && Mathf.Abs(r.routeDistance - 2 * (float)System.Math.Sqrt(3200)) < 0.01f);
+
+        // node 9, far from the rest, has no neighbour: the search ends with no route
+        Assert.Empty(mm.allAgents[9].neighbours);
+        baked.InitializeBakeData();
+        Assert.True(System.Threading.Tasks.Task.Run(() => mm.FindRouteBetween(mm.allAgents[9], mm.allAgents[0])).Wait(10000));
+        Assert.Empty(baked.allRoutes);
+
+        // two-digit codes: the bud "_012" lets the walk through node 12, not node 2
+        for (int i = 10; i < 13; i++) SceneKit.Obj("Node " + i, mm.transform, 120, 0, (i - 10) * 40f);
+        mm.Generate();
+        mm.FindRouteBetween(mm.allAgents[0], mm.allAgents[10]);
+        Assert.Contains(baked.allRoutes, r => r.routeCode == "_012_810");
+
+        // a mesh of fewer than eight nodes links its nodes and bakes no route
+        MagMesh small = SceneKit.Obj("Small Mesh").AddComponent<MagMesh>();
+        for (int i = 0; i < 3; i++) SceneKit.Obj("Node " + i, small.transform, i * 40f, 0, 500);
+        small.rayCollisionLayers = mm.rayCollisionLayers;
+        small.Generate();
+        Assert.Equal("MagMesh_Agent_1", small.allAgents[0].neighbours[0].name);
+        Assert.Empty(small.GetComponent<MagMesh_BakedData>().allRoutes);
     }
 
     [Fact]
