@@ -111,7 +111,7 @@ public static class GarageScene
         mgm.rimsColorPicker = Picker("rimsColorPicker", rims);
         mgm.rimBuyButton = Btn("Buy Rim", rims);
         Txt("Rim Price", mgm.rimBuyButton.transform, em.customizePrices.rimApplyPrice.ToString());
-        mgm.rimApplyBTN = Btn("Apply Rim Colour", rims);
+        mgm.rimApplyBTN = Wire(Btn("Apply Rim Colour", rims), "Fenlano_Garage_Manager.ApplyRimsFree");
 
         mgm.customizationScreen_Color = Entry("Paint Screen", canvas.transform, out Transform paint);
         mgm.pickerBody = Picker("pickerBody", paint);

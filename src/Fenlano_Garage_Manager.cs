@@ -439,8 +439,8 @@ public partial class Fenlano_Garage_Manager : MonoBehaviour {
 
             currentGC.SeeColorOnRims(rimsColorPicker.CurrentColor);
             // On the rim already fitted, only a colour change is offered, through the free apply
-            // button. On any other rim, the paid buy button shows unless it is the rim already
-            // applied.
+            // button. On any other rim, the free apply button hides and the paid buy button shows
+            // unless it is the rim already applied.
             if(rimAtStart == rimIndex)
             {
                 rimBuyButton.gameObject.SetActive(false);
@@ -455,6 +455,7 @@ public partial class Fenlano_Garage_Manager : MonoBehaviour {
             }
             else
             {
+                rimApplyBTN.gameObject.SetActive(false);
                 rimBuyButton.gameObject.SetActive(!currentGC.LookingAtAppliedRim());
             }
 
@@ -1076,7 +1077,7 @@ public partial class Fenlano_Garage_Manager : MonoBehaviour {
         {
             currentGC.RemoveTempColorFromBody();
             customizationScreen_Color.DisableObject();
-            customizeScreen.EnableObject(customizationScreen_Rims.maxPossibleAnimationTime);
+            customizeScreen.EnableObject(customizationScreen_Color.maxPossibleAnimationTime);
             currentScreen = screens.customizeMain;
         }
     }
@@ -1920,7 +1921,8 @@ public partial class Fenlano_Garage_Manager : MonoBehaviour {
         if (CarUpgradeUI.selectedPart == 0)
         {
             // The price charged is indexed by the current level, the same entry Update displays
-            // for this part.
+            // for this part. A part whose level has reached the end of its prices is not upgraded.
+            if (currentGC.levelAccel >= theEM.carPrices[carIndex].engineUpgradePrices.Length) return;
             if (thePW.money >= theEM.carPrices[carIndex].engineUpgradePrices[currentGC.levelAccel])
             {
                 thePW.AddToWallet(-theEM.carPrices[carIndex].engineUpgradePrices[currentGC.levelAccel]);
@@ -1934,6 +1936,7 @@ public partial class Fenlano_Garage_Manager : MonoBehaviour {
         }
         else if (CarUpgradeUI.selectedPart == 1)
         {
+            if (currentGC.levelBrakes >= theEM.carPrices[carIndex].brakeUpgradePrices.Length) return;
             if (thePW.money >= theEM.carPrices[carIndex].brakeUpgradePrices[currentGC.levelBrakes])
             {
                 thePW.AddToWallet(-theEM.carPrices[carIndex].brakeUpgradePrices[currentGC.levelBrakes]);
@@ -1947,6 +1950,7 @@ public partial class Fenlano_Garage_Manager : MonoBehaviour {
         }
         else if (CarUpgradeUI.selectedPart == 2)
         {
+            if (currentGC.levelTS >= theEM.carPrices[carIndex].bodyUpgradePrices.Length) return;
             if (thePW.money >= theEM.carPrices[carIndex].bodyUpgradePrices[currentGC.levelTS])
             {
                 thePW.AddToWallet(-theEM.carPrices[carIndex].bodyUpgradePrices[currentGC.levelTS]);
@@ -1960,6 +1964,7 @@ public partial class Fenlano_Garage_Manager : MonoBehaviour {
         }
         else if (CarUpgradeUI.selectedPart == 3)
         {
+            if (currentGC.levelNitro >= theEM.carPrices[carIndex].nitroUpgradePrices.Length) return;
             if (thePW.money >= theEM.carPrices[carIndex].nitroUpgradePrices[currentGC.levelNitro])
             {
                 thePW.AddToWallet(-theEM.carPrices[carIndex].nitroUpgradePrices[currentGC.levelNitro]);

@@ -115,7 +115,7 @@ public class Garage_Car : MonoBehaviour
         // Turns a stored amount into a display value. For example, an acceleration amount of 30000
         // shows as 7.0 - 3 = 4.0.
         accelerationDisplay = 7.0f - currentLevel.accelerationAmount / 10000;
-        brakesDisplay = 50.0f - (currentLevel.accelerationAmount / 10000);
+        brakesDisplay = 50.0f - (currentLevel.brakeAmount / 10000);
         topSpeedDisplay = currentLevel.topSpeedAmount;
         // For example, a nitro duration of 50 shows as 5.
         nitroDisplay = currentLevel.nitroDuration / 10;
@@ -640,7 +640,7 @@ public class Garage_Car : MonoBehaviour
     {
         if (!animatedRoof)
         {
-            temp.a = 255;
+            temp.a = 1;
             tempColor = temp;
             decals.roofProjector.material.color = temp;
         }
@@ -723,7 +723,7 @@ public class Garage_Car : MonoBehaviour
     {
         if (!animatedTrunk)
         {
-            temp.a = 255;
+            temp.a = 1;
             tempColor = temp;
             decals.trunkProjector.material.color = temp;
         }
@@ -805,7 +805,7 @@ public class Garage_Car : MonoBehaviour
     {
         if (!animatedSide)
         {
-            temp.a = 255;
+            temp.a = 1;
             tempColor = temp;
             decals.sidePanelProjectorL.material.color = temp;
             decals.sidePanelProjectorR.material.color = temp;
@@ -1034,15 +1034,15 @@ public class Garage_Car : MonoBehaviour
     }
 
     /// <summary>
-    /// Reapplies the saved values. The temp fields are then zeroed, so saving without a new preview
-    /// stores suspension 0, which the next load turns into the default.
+    /// Reapplies the saved values, and the temp fields hold them again, so saving without a new
+    /// preview keeps the saved tuning.
     /// </summary>
     public void RemoveTemporaryTuningChanges()
     {
         ChangeSuspension(currentSuspension);
         ChangeCamber(currentCamber);
-        tempCamber = 0;
-        tempSuspension = 0;
+        tempCamber = currentCamber;
+        tempSuspension = currentSuspension;
     }
 
     /// <summary>

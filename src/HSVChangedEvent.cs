@@ -1,7 +1,7 @@
 using UnityEngine.Events;
 
 /// <summary>
-/// Carries three floats. Without Serializable, Unity will not show fields of this type in the
-/// Inspector.
+/// Carries three floats. Serializable so its listeners can be assigned in the Inspector.
 /// </summary>
+[System.Serializable]
 public class HSVChangedEvent : UnityEvent<float, float, float> { }

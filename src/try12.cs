@@ -24,7 +24,7 @@ public class try12 : MonoBehaviour
         int i = 0;
         for (int j = 0; j < countLoop; j++)
         {
-            numIndex = j % numListCount;
+            numIndex = j / numListCount;
             if (i < numListCount)
             {
                 Debug.Log("metch " +(numList[numIndex] == numList[i]? "true " : "false ")+ numList[numIndex]);

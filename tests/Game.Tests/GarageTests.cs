@@ -118,6 +118,8 @@ public class GarageTests : Play
         Assert.Equal("25%", Text("engineUpgradeAmt"));
         Assert.Equal("50%", Text("nitroUpgradeAmt"));
         Assert.Equal("2000", Text("buyUpgradePriceTxt"));
+        Do("call Fenlano_Garage_Manager.SelectTiresForUpgradation", "call Fenlano_Garage_Manager.UpgradeSelectedPart", "wait 0.2");
+        Assert.Equal("49.6 m", Text("brakeAmt"));
         Do("key LeftShift+Alpha2");
         Assert.Equal(0, PlayerPrefs.GetInt("car0_config"));
     }
@@ -127,8 +129,10 @@ public class GarageTests : Play
     {
         MainMenu();
         Do("call Economy_Manager.CheatMoney", "call Fenlano_Garage_Manager.OpenCustomization true", "wait 1",
-           "call Fenlano_Garage_Manager.OpenRimsCustomization true", "wait 1", "call Fenlano_Garage_Manager.NextRim",
-           "set rimsColorPicker ColorPicker.CurrentColor #00FF00", "wait 0.1");
+           "call Fenlano_Garage_Manager.OpenRimsCustomization true", "wait 1", "set rimsColorPicker ColorPicker.CurrentColor #FF0000", "wait 0.1");
+        Assert.True(Shown("Apply Rim Colour"));
+        Do("call Fenlano_Garage_Manager.NextRim", "set rimsColorPicker ColorPicker.CurrentColor #00FF00", "wait 0.1");
+        Assert.False(Shown("Apply Rim Colour"));
         Assert.True(Shown("Rim 2"));
         Assert.Equal(Color.green, Obj("Rim 2").GetComponent<Renderer>().material.color);
         Do("call Fenlano_Garage_Manager.ApplyRims", "wait 1");
@@ -221,6 +225,9 @@ public class GarageTests : Play
         Assert.Equal(97500, Money);
         Do("call Fenlano_Garage_Manager.OpenTuning true", "set camberSlider Slider.value 8", "wait 0.1", "call Fenlano_Garage_Manager.Back");
         Assert.Equal(10f, rcc.FrontLeftWheelCollider.camber, 4);
+        Do("call Fenlano_Garage_Manager.ApplyTuning");
+        Assert.Equal(10, PlayerPrefs.GetInt("car0_suspension"));
+        Assert.Equal(4, PlayerPrefs.GetInt("car0_camber"));
         Do("call Fenlano_Garage_Manager.OpenTuning true", "call Fenlano_Garage_Manager.ResetTuningForCurrentCar");
         Assert.Equal(5, PlayerPrefs.GetInt("car0_suspension"));
         Assert.Equal(0, PlayerPrefs.GetInt("car0_camber"));

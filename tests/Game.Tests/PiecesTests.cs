@@ -70,6 +70,7 @@ public class PiecesTests : Play
         string[] lines = Log(() => Do("call try12.CheckUniqueNum")).Split('\n').Where(l => l.StartsWith("metch")).ToArray();
         Assert.Equal(16, lines.Length);
         Assert.Equal("metch true 4", lines[0]);
+        Assert.Equal(6, lines.Count(l => l.StartsWith("metch true")));
     }
 
     [Fact]
