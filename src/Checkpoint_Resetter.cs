@@ -1241,8 +1241,8 @@ public partial class Checkpoint_Resetter : MonoBehaviour
     bool usedExtraLife;
     /// <summary>
     /// Continue after a loss: it grants a fixed 10 seconds and can be used only once per race.
-    /// usedExtraLife stays set until StartOfNewRace clears it, and the lose prompt then greys or
-    /// hides the continue option.
+    /// usedExtraLife stays set until StartOfNewRace or LeaveCurrentRace clears it, and the lose
+    /// prompt then greys or hides the continue option.
     /// </summary>
     public void Continue_CP_Mode()
     {
@@ -1265,15 +1265,14 @@ public partial class Checkpoint_Resetter : MonoBehaviour
 
     /// <summary>
     /// Formats as "MMm SSs", not padded past two digits. Example: 125.7 gives mins 2, secs 5, so
-    /// "02m 05s". Exactly 60 takes the else branch and shows "00m 60s". Negative input yields a
-    /// negative second count.
+    /// "02m 05s", and exactly 60 gives "01m 00s". Negative input yields a negative second count.
     /// </summary>
     string GetTimeFromFloat(float time)
     {
         int mins = 0;
         int secs = 0;
 
-        if (time > 60)
+        if (time >= 60)
         {
             mins = (int)(time / 60);
             secs = (int)(time % 60);
@@ -1403,6 +1402,7 @@ public partial class Checkpoint_Resetter : MonoBehaviour
 
         //reset time multipliers
         gameAlreadyLost = false;
+        usedExtraLife = false;
         Time.timeScale = 1f;
         Time.fixedDeltaTime = initFDT;
         lastPosition = transform.position;

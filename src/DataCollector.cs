@@ -93,6 +93,11 @@ public class DataCollector : MonoBehaviour
         #endregion
     }
 
+    void OnDestroy()
+    {
+        RCC_CarControllerV3.OnRCCPlayerCollision -= Damage;
+    }
+
     public void Damage(RCC_CarControllerV3 rcc, Collision col)
     {
         if (theCR.playerInRace)

@@ -213,6 +213,8 @@ public partial class Fenlano_Camera : MonoBehaviour
 					{
 						camOffsetOnTurns = 0f;
 						camTilted = false;
+						rightDrift = false;
+						leftDrift = false;
 					}
 				}
 				else
@@ -554,10 +556,10 @@ public partial class Fenlano_Camera : MonoBehaviour
 	private void PannedCameraMovement()
 	{
 		Debug.Log("Panned Cam Movement!");
-		// Here the pan values are per-frame yaw deltas, not accumulated angles.
+		// Here the pan values are per-frame pitch and yaw deltas, not accumulated angles.
 		xPan = theMP.xVal * Time.deltaTime * 10f;
 		yPan = theMP.yVal * Time.deltaTime * 10f;
-		Vector3 vector = panner.eulerAngles + new Vector3(0f, xPan, 0f);
+		Vector3 vector = panner.eulerAngles + new Vector3(0f - yPan, xPan, 0f);
 		// Pitch stays within −20°..30°, and the result is eased by panSpeed.
 		vector.x = ClampAngle(vector.x, -20f, 30f);
 		panner.eulerAngles = new Vector3(Mathf.LerpAngle(panner.eulerAngles.x, vector.x, Time.deltaTime * panSpeed), Mathf.LerpAngle(panner.eulerAngles.y, vector.y, Time.deltaTime * panSpeed), Mathf.LerpAngle(panner.eulerAngles.z, vector.z, Time.deltaTime * panSpeed));
@@ -570,7 +572,7 @@ public partial class Fenlano_Camera : MonoBehaviour
 		thisT.parent = driverCam;
 		thisT.localPosition = camPosOffset;
 		driverCam.localPosition = initPos;
-		driverCam.localEulerAngles = new Vector3(Mathf.LerpAngle(thisT.localEulerAngles.x, 0f, Time.deltaTime * 5f), Mathf.LerpAngle(thisT.localEulerAngles.y, 0f, Time.deltaTime * 5f), Mathf.LerpAngle(thisT.localEulerAngles.z, 0f, Time.deltaTime * 5f));
+		driverCam.localEulerAngles = new Vector3(Mathf.LerpAngle(driverCam.localEulerAngles.x, 0f, Time.deltaTime * 5f), Mathf.LerpAngle(driverCam.localEulerAngles.y, 0f, Time.deltaTime * 5f), Mathf.LerpAngle(driverCam.localEulerAngles.z, 0f, Time.deltaTime * 5f));
 		thisT.localEulerAngles = Vector3.zero;
 		if (target.boostInput == 1f)
 		{

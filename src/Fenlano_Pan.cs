@@ -53,8 +53,8 @@ public class Fenlano_Pan : MonoBehaviour, IDragHandler, IEndDragHandler, IBeginD
 	{
 		if (resettingVals)
 		{
-			// Exact zero is reached only once Lerp underflows, so resetting can stay on for many
-			// frames.
+			// Lerp alone stalls short of zero, so a value under 0.01 is set to zero and resetting
+			// ends.
 			if (xVal == 0 && yVal == 0)
 				resettingVals = false;
 			else
@@ -63,6 +63,8 @@ public class Fenlano_Pan : MonoBehaviour, IDragHandler, IEndDragHandler, IBeginD
 				// 60 fps each frame keeps about 98% of the value.
 				xVal = Mathf.Lerp(xVal, 0, Time.unscaledDeltaTime * gravity);
 				yVal = Mathf.Lerp(yVal, 0, Time.unscaledDeltaTime * gravity);
+				if (Mathf.Abs(xVal) < 0.01f) xVal = 0;
+				if (Mathf.Abs(yVal) < 0.01f) yVal = 0;
 			}
 			
 

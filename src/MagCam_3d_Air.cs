@@ -98,13 +98,15 @@ public class MagCam_3d_Air : MonoBehaviour
     }
     IEnumerator TurnRewardsOffAfter(float f)
     {
+        // The amount is taken when the reward shows, before a later one can change amtToAdd.
+        int amount = amtToAdd;
         yield return new WaitForSeconds(f);
         airTimeRewardAnimator.Play("Rewards_Drift_Exit");
         yield return new WaitForSeconds(0.2f);
         airTimeRewardObj.SetActive(false);
         int money = PlayerPrefs.GetInt("ppf_Money");
-        money += amtToAdd;
-        Debug.Log("Added " + amtToAdd + "$ for jump!");
+        money += amount;
+        Debug.Log("Added " + amount + "$ for jump!");
         PlayerPrefs.SetInt("ppf_Money", money);
     }
 }

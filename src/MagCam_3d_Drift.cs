@@ -220,13 +220,15 @@ public class MagCam_3d_Drift : MonoBehaviour
     }
     IEnumerator TurnRewardsOffAfter(float f)
     {
+        // The amount is taken when the reward shows, before a later one can change amtToAdd.
+        int amount = amtToAdd;
         yield return new WaitForSeconds(f);
         driftRewardAnimator.Play("Rewards_Drift_Exit");
         yield return new WaitForSeconds(0.2f);
         driftRewardObj.SetActive(false);
         int money = PlayerPrefs.GetInt("ppf_Money");
-        money += amtToAdd;
-        Debug.Log("Added " + amtToAdd + "$ for drifting!");
+        money += amount;
+        Debug.Log("Added " + amount + "$ for drifting!");
         PlayerPrefs.SetInt("ppf_Money", money);
         calledOnce = false;
     }

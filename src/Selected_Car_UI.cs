@@ -482,7 +482,7 @@ public class Selected_Car_UI : MonoBehaviour {
     public void Double_Reward()
     {
         MethodInfo callbackMethod = SymbolExtensions.GetMethodInfo(() => DoubleReward_CallBack());
-        // Same duplicate guard as SkipCP. The handler stays subscribed after the ad completes.
+        // Same duplicate guard as SkipCP. Unity_Ads clears the handler once the ad ends.
         if (!theUADS.IsEventHandlerRegistered(callbackMethod))
         {
             Unity_Ads.onCompletedRewarded += DoubleReward_CallBack;

@@ -25,7 +25,7 @@ public class Sound_Manager : MonoBehaviour {
 	public inGameSounds gameSounds;
 	[Tooltip("Assign all UI music here , so volume can be decreased!")]
 	public Transform allUISound;
-	AudioSource[] allUISounds;
+	AudioSource[] allUISounds = new AudioSource[0];
 
 	public AudioSource cpSound;
 	void Awake(){
@@ -97,6 +97,10 @@ public class Sound_Manager : MonoBehaviour {
 		// For one second Update leaves the cutoff where it is, so the crash muffle holds before it
 		// fades out.
 		StartCoroutine (ContinueMusicAfter (1f));
+	}
+
+	void OnDestroy(){
+		RCC_CarControllerV3.OnRCCPlayerCollision -= TemporaryDullBG;
 	}
 
 	IEnumerator ContinueMusicAfter(float f){

@@ -12,7 +12,7 @@ public class UI_LookAtCamera : MonoBehaviour {
 		if (!inDriftingAlso) {
 			if (!target.camTilted) {
 				Vector3 dir = Vector3.Normalize (target.transform.position - transform.position);
-				dir.y = ClampAngle (dir.y, -10, 10);
+				dir.y = Mathf.Clamp (dir.y, -10, 10);
 				// Points the sign's forward away from the camera, which is how world-space UI
 				// reads unmirrored.
 				Quaternion rotateGoal = Quaternion.LookRotation (-dir);
@@ -21,7 +21,7 @@ public class UI_LookAtCamera : MonoBehaviour {
 			}
 		} else {
 			Vector3 dir = Vector3.Normalize (target.transform.position - transform.position);
-			dir.y = ClampAngle (dir.y, -10, 10);
+			dir.y = Mathf.Clamp (dir.y, -10, 10);
 			Quaternion rotateGoal = Quaternion.LookRotation (-dir);
 
 			transform.rotation = Quaternion.Slerp (transform.rotation, rotateGoal, Time.deltaTime * lookSpeed);

@@ -325,6 +325,11 @@ public class GarageTests : Play
         Assert.Equal(0.5f, Obj("Click").GetComponent<AudioSource>().volume);
         Assert.Equal(0.5f, Obj("Engine Idle").GetComponent<AudioSource>().volume);
         Assert.Equal(1f, Obj("Garage Music").GetComponent<AudioSource>().volume);
+        Sound_Manager bare = new GameObject("No UI Sounds").AddComponent<Sound_Manager>();
+        bare.gameSounds = new Sound_Manager.inGameSounds { allRCCAudios = Obj("All Audio Sources") };
+        bare.ChangeVolumeForSounds(0.3f);
+        Assert.Equal(0.3f, Obj("Engine Idle").GetComponent<AudioSource>().volume);
+        UnityEngine.Object.Destroy(bare.gameObject);
         AudioHighPassFilter filter = Obj("Garage Music").GetComponent<AudioHighPassFilter>();
         Assert.True(filter.enabled);
         MainMenu();

@@ -85,7 +85,7 @@ public class RulesTests : Play
         EnterWorld("StartCheckpoints", 21);
         MethodInfo time = typeof(Checkpoint_Resetter).GetMethod("GetTimeFromFloat", BindingFlags.Instance | BindingFlags.NonPublic);
         Assert.Equal("02m 05s", time.Invoke(CR, new object[] { 125.7f }));
-        Assert.Equal("00m 60s", time.Invoke(CR, new object[] { 60f }));
+        Assert.Equal("01m 00s", time.Invoke(CR, new object[] { 60f }));
         Assert.Equal("00m 09s", time.Invoke(CR, new object[] { 9.9f }));
         Do("call Selected_Car_UI.ShowPauseUI true");
         Assert.Equal("LVL.12", Text("levelNumberTxt"));

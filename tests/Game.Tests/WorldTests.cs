@@ -125,6 +125,18 @@ public class WorldTests : Play
         Assert.Equal(2000, Money);
         Assert.InRange(Best_Times.instance.allTimes[10], 16f, 19f);
         Assert.True(Shown("Star 3"));
+
+        // a race left after its continue offers the continue again in the next race
+        Do("call Selected_Car_UI.OK_Race_Complete", "wait 1");
+        EnterWorld("StartFreeMode");
+        for (int race = 0; race < 2; race++)
+        {
+            Place(40, -95);
+            Do("hold W 1", "wait 4", "call Selected_Car_UI.StartRace", "wait 50");
+            Assert.True(Shown("Free Roam Checkpoint Lost"));
+            Assert.True(Obj("Continue By Ad (Free Roam)").GetComponent<UnityEngine.UI.Button>().interactable);
+            Do("call Selected_Car_UI.Checkpoint_Continue", "call Selected_Car_UI.LeaveCurrentRace");
+        }
     }
 
     [Fact]
@@ -234,6 +246,10 @@ public class WorldTests : Play
     {
         EnterWorld("StartFreeMode");
         Fenlano_Camera cam = Host.Get<Fenlano_Camera>();
+        Transform sign = Obj("Sign 35").transform;
+        sign.position = cam.transform.position + new Vector3(0, 6, 20);
+        Do("wait 1");
+        Assert.True(Vector3.Dot(sign.forward, (sign.position - cam.transform.position).normalized) > 0.95f);
         Do("key C");
         Assert.Equal(Fenlano_Camera.AllCams.driverCamera, cam.currentCamera);
         Do("call Fenlano_Camera.ChangeCamera", "key C");
